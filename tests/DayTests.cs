@@ -1,0 +1,99 @@
+// Days played through the host: customers walk, shop and pay; the bonus, the bus, winning and
+// losing a level, and the attractions' places.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DayTests {
+	static GameManager Game() {
+		return Play.Get<GameManager>("Main Camera");
+	}
+
+	/// <summary>A game on level 1 with this much cash after its first frame, and these taps.</summary>
+	static Play Built(int cash, params string[] taps) {
+		Play p = new Play(1);
+		p.Do("frames 1");
+		Game().cash = cash;
+		p.Do(taps);
+		return p;
+	}
+
+	[Fact]
+	public void DayRunsCustomersThroughTheShopsAndEnds() {
+		Play p = Built(5050, "tap shopsBtn[0]", "tap shops[0]");
+		p.Do("tap butNextDay");
+		Assert.Equal("Skip", Play.State("butNextDay"));
+		Assert.False(Play.Get<UIStateToggleBtn>("butNextDay").controlIsEnabled);
+		Assert.Equal("1/5", Play.Text("daysText"));
+		Play.Until(() => Play.State("butNextDay") == "Next");
+
+		Assert.True(Game().cash > 2550);
+		Assert.NotEqual("0%", Play.Text("goalPercentText"));
+		Assert.Equal(Game().cash + "$", Play.Text("cashText"));
+		Assert.Contains(Engine.objects, o => o.name == "coin(Clone)");
+		Assert.True(Play.Get<UIStateToggleBtn>("butNextDay").controlIsEnabled);
+		Assert.All(Play.Customers(), c => Assert.Equal(60, c.curMoney));
+		Assert.False(Play.Get<UIPanel>("bonusPanel").isIn);
+		p.Do("tap butNextDay");
+		Assert.Equal("2/5", Play.Text("daysText"));
+	}
+
+	[Fact]
+	public void CoinRisesFromWhereItWasMadeThenStops() {
+		Play p = Built(5050, "tap shopsBtn[0]", "tap shops[0]", "tap butNextDay");
+		Play.Until(() => Session.Find("coin(Clone)") != null);
+		Transform coin = Session.Find("coin(Clone)").transform;
+		float made = coin.position.y;
+		p.Do("frames 30");
+		Assert.InRange(coin.position.y - made, 0.0499f, 0.056f);
+		float top = coin.position.y;
+		p.Do("frames 30");
+		Assert.Equal(top, coin.position.y);
+	}
+
+	[Fact]
+	public void BusPassengersComeEachDayAndJoinTheDayTheStopIsBuiltIn() {
+		Play p = Built(20000, "tap addsBtn[3]", "tap adds[0]", "tap shopsBtn[0]", "tap shops[1]");
+		List<Data> bus = Play.Customers().Skip(28).ToList();
+		bool shown = false, shopped = false;
+		p.Day(() => {
+			shown |= bus.Any(c => c.GetComponent<PackedSprite>().IsShown());
+			shopped |= bus.Any(c => c.state == "WalkOutShop");
+		});
+		Assert.True(shown && shopped);
+		Assert.False(Play.Get<UIPanel>("busPanel").isIn);
+		p.Do("tap butNextDay");
+		Assert.True(Play.Get<UIPanel>("busPanel").isIn);
+
+		p = Built(5050, "tap butNextDay", "frames 100", "tap addsBtn[3]", "tap adds[0]");
+		Assert.True(Play.Get<UIPanel>("busPanel").isIn);
+		bus = Play.Customers().Skip(28).ToList();
+		bool walked = false;
+		Play.Until(() => Play.State("butNextDay") == "Next", () => walked |= bus.All(c => c.pos >= 0));
+		Assert.True(walked);
+	}
+
+	[Fact]
+	public void ReachingTheGoalCompletesTheLevelAndUnlocksTheNext() {
+		Play p = new Play(1);
+		p.Do("frames 1", "tap shopsBtn[0]", "tap shops[0]");
+		PackedSprite complete = Play.Get<PackedSprite>("levelComplete"), black = Play.Get<PackedSprite>("black");
+		AudioSource music = Play.Get<AudioSource>("backGames");
+		Assert.True(music.isPlaying);
+		int shown = 0;
+		p.Day();
+		p.Do("tap shopsBtn[1]", "tap shops[1]");
+		p.Day();
+		p.Day();
+		p.Day();
+		p.Do("tap shopsBtn[0]", "tap shops[0]");
+		p.Day(() => shown = shown == 0 && complete.IsShown() ? Time.frameCount : shown);
+		Play.Until(() => Engine.scene == 0);
+		Assert.True(shown > 0 && black.IsShown() && !music.isPlaying);
+		Assert.Equal(shown + 100, Time.frameCount);
+		Assert.Equal(1, PlayerPrefs.GetInt("level", 0));
+		p.Do("frames 1");
+		Assert.True(Play.Get<UIButton>("_butLevel[1]").controlIsEnabled);
+	}
+}
