@@ -298,6 +298,10 @@ public class GameManager : MonoBehaviour {
 					Application.LoadLevel(0);
 				}
 			}
+			
+			if (loseLev && Time.frameCount - timer2 >= 100) {
+				Application.LoadLevel(0);
+			}
 		
 		if (isGoing) {
 			// endDay counts waypoint crossings, and every customer crosses ten walk points (pos -1
@@ -350,10 +354,6 @@ public class GameManager : MonoBehaviour {
 						
 						loseLev = true;
 						timer2 = Time.frameCount;
-					}
-					
-					if (loseLev && Time.frameCount - timer2 >= 100) {
-						Application.LoadLevel(0);
 					}
 				}
 			}

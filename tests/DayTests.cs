@@ -96,4 +96,21 @@ public class DayTests {
 		p.Do("frames 1");
 		Assert.True(Play.Get<UIButton>("_butLevel[1]").controlIsEnabled);
 	}
+
+	[Fact]
+	public void LastDayBelowTheGoalLosesAndReturnsToLevelSelect() {
+		Play p = new Play(1);
+		p.Do("frames 1");
+		PackedSprite lose = Play.Get<PackedSprite>("loseLevel"), black = Play.Get<PackedSprite>("black");
+		AudioSource music = Play.Get<AudioSource>("backGames");
+		for (int day = 1; day <= 5; day++) {
+			Assert.False(lose.IsShown());
+			p.Day();
+		}
+		Assert.True(lose.IsShown() && black.IsShown() && !music.isPlaying);
+		int lost = Time.frameCount;
+		Play.Until(() => Engine.scene == 0);
+		Assert.Equal(lost + 100, Time.frameCount);
+		Assert.Equal(0, PlayerPrefs.GetInt("level", 0));
+	}
 }
