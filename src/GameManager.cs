@@ -322,6 +322,7 @@ public class GameManager : MonoBehaviour {
 				if (isAllEmpty) {
 					bonusPanelManager.BringIn(bonusPanel);
 					goal += 1000;
+					progressBar.Value = (float)goal/(float)maxGoal;
 					goalPercentText.Text = (int)(progressBar.Value*100) + "%";
 					
 					cash += 1000;

@@ -53,6 +53,18 @@ public class DayTests {
 	}
 
 	[Fact]
+	public void EveryoneSpentPaysTheBonusIntoCashAndGoal() {
+		Play p = Built(1000000, "tap shopsBtn[0]", "tap shops[0]", "tap shopsBtn[1]", "tap shops[1]", "tap shopsBtn[2]", "tap shops[2]",
+			"tap shopsBtn[5]", "tap shops[3]", "tap shopsBtn[6]", "tap shops[4]");
+		int cash = Game().cash;
+		p.Day();
+		Assert.True(Play.Get<UIPanel>("bonusPanel").isIn);
+		Assert.Equal("21%", Play.Text("goalPercentText"));
+		Assert.Equal(1600f/7600f, Play.Get<UIProgressBar>("progressBar").Value, 4);
+		Assert.True(Game().cash >= cash + 1000 + 20*30);
+	}
+
+	[Fact]
 	public void BusPassengersComeEachDayAndJoinTheDayTheStopIsBuiltIn() {
 		Play p = Built(20000, "tap addsBtn[3]", "tap adds[0]", "tap shopsBtn[0]", "tap shops[1]");
 		List<Data> bus = Play.Customers().Skip(28).ToList();
