@@ -631,7 +631,6 @@ public class GameManager : MonoBehaviour {
 				break;
 			
 			case "InAdd":
-				filledAdds[cD.pos]++;
 				if (addsBuilds[cD.pos] == 1) {
 					cD.isBench = true;
 				}
@@ -642,13 +641,14 @@ public class GameManager : MonoBehaviour {
 					cD.isMusic = true;
 				}
 				
-				// The first free seat is claimed by setting its flag to 1. If every seat is taken
-				// the state stays "InAdd", and filledAdds is incremented again on the next frame.
+				// The first free seat is claimed by setting its flag to 1, and only then does the
+				// customer count in filledAdds. If every seat is taken the state stays "InAdd".
 				DataAdds dAd = adds[cD.pos].GetComponent<DataAdds>();
 				if (addsBuilds[cD.pos] == 1) {
 					for (int j = 0; j < MainConstants.adds[0, 1]; j++) {
 						if (dAd.placesOnBench[j, 0] == -1) {
 							dAd.placesOnBench[j, 0] = 1;
+							filledAdds[cD.pos]++;
 							cD.placeInAdd = j;
 							cD.state = "InPlaceAdd";
 							break;
@@ -659,6 +659,7 @@ public class GameManager : MonoBehaviour {
 					for (int j = 0; j < MainConstants.adds[1, 1]; j++) {
 						if (dAd.placesNearPressMusic[j, 0] == -1) {
 							dAd.placesNearPressMusic[j, 0] = 1;
+							filledAdds[cD.pos]++;
 							cD.placeInAdd = j;
 							cD.state = "InPlaceAdd";
 							break;

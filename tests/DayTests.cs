@@ -125,4 +125,30 @@ public class DayTests {
 		Assert.Equal(lost + 100, Time.frameCount);
 		Assert.Equal(0, PlayerPrefs.GetInt("level", 0));
 	}
+
+	/// <summary>Plays a day; per attraction slot, how many customers took a place there.</summary>
+	static int[] PlacesTaken(Play p) {
+		int[] taken = new int[8];
+		Dictionary<Data, string> before = new Dictionary<Data, string>();
+		p.Day(() => {
+			foreach (Data c in Play.Customers()) {
+				string state;
+				before.TryGetValue(c, out state);
+				if (c.state == "InPlaceAdd" && state != "InPlaceAdd") {
+					taken[c.pos]++;
+				}
+				before[c] = c.state;
+			}
+		});
+		return taken;
+	}
+
+	[Fact]
+	public void AttractionsKeepTakingCustomersDayAfterDay() {
+		Play p = Built(100000, "tap addsBtn[0]", "tap adds[1]", "tap addsBtn[1]", "tap adds[2]", "tap addsBtn[2]", "tap adds[3]");
+		for (int day = 1; day <= 3; day++) {
+			int[] taken = PlacesTaken(p);
+			Assert.True(taken[1] > 0 && taken[2] > 0 && taken[3] > 0, "day " + day + ": " + string.Join(",", taken));
+		}
+	}
 }
