@@ -500,7 +500,7 @@ public class GameManager : MonoBehaviour {
 						}
 						else {
 							//if customers max on a shop
-							if (addsBuilds[cD.pos] > -1 && cD.pos > 0  && filledAdds[cD.pos] != MainConstants.adds[addsBuilds[cD.pos], 1] && cD.isAdds == false
+							if (addsBuilds[cD.pos] > -1 && cD.pos > 0  && filledAdds[cD.pos] != MainConstants.adds[addsBuilds[cD.pos]-1, 1] && cD.isAdds == false
 									&& !(cD.isBench && addsBuilds[cD.pos] == 1) && !(cD.isNewspaper && addsBuilds[cD.pos] == 2) && !(cD.isMusic && addsBuilds[cD.pos] == 3)) {
 									cD.state = "WalkInAdd";
 									break;

@@ -151,4 +151,29 @@ public class DayTests {
 			Assert.True(taken[1] > 0 && taken[2] > 0 && taken[3] > 0, "day " + day + ": " + string.Join(",", taken));
 		}
 	}
+
+	[Fact]
+	public void CustomersLeaveAFullShopForItsBenchOnlyWhileASeatIsFree() {
+		Play p = Built(1000000, "tap addsBtn[3]", "tap adds[0]", "tap addsBtn[0]", "tap adds[1]", "tap shopsBtn[3]", "tap shops[1]");
+		float[,] seats = Play.Get<DataAdds>("adds[1]").placesOnBench;
+		Dictionary<Data, string> before = new Dictionary<Data, string>();
+		// taken counts the seats held before each frame: with all three held and nobody leaving the
+		// bench in that frame, it was full all through the frame.
+		int taken = 0, detours = 0;
+		p.Day(() => {
+			List<Data> atBench = Play.Customers().FindAll(c => c.pos == 1 && before.ContainsKey(c));
+			bool left = atBench.Exists(c => before[c] == "WalkOutAdd" && c.state != "WalkOutAdd");
+			foreach (Data c in atBench) {
+				if (before[c] == "WalkInShop" && c.state == "WalkInAdd") {
+					detours++;
+					Assert.False(taken == 3 && !left, "a customer left the full shop for the full bench");
+				}
+			}
+			foreach (Data c in Play.Customers()) {
+				before[c] = c.state;
+			}
+			taken = Enumerable.Range(0, 3).Count(j => seats[j, 0] == 1);
+		});
+		Assert.True(detours > 0);
+	}
 }
