@@ -15,6 +15,7 @@ public class GameLevel : MonoBehaviour {
 	public SpriteText _goal;
 
 	private bool progress = true;
+	private bool scaleCamera = false;
 	
 	void Start()
 	{
@@ -62,7 +63,8 @@ public class GameLevel : MonoBehaviour {
 	
 	void Update()
 	{
-		if (Time.frameCount == 1) {
+		if (!scaleCamera) {
+			scaleCamera = true;
 			if (Screen.width > 854) {
 				// Equals Max(width/800, height/480)*100 rescaled by 800/width, so at 1600x960 the
 				// size is 100 rather than the 200 set in Awake.

@@ -54,10 +54,14 @@ public class ScreenTests {
 		Engine.Frame();
 		Assert.Equal(100, Play.Get<Camera>("Main Camera").orthographicSize, 3);
 
-		new Play(1, width: 1600, height: 960);
+		Play p = new Play(1, width: 1600, height: 960);
 		Assert.Equal(2, Play.Get<Camera>("Main Camera").orthographicSize);
 		Engine.Frame();
 		Assert.Equal(1, Play.Get<Camera>("Main Camera").orthographicSize, 3);
+
+		p.Do("tap butMenuExit", "frames 1");
+		Assert.Equal(0, Engine.scene);
+		Assert.Equal(100, Play.Get<Camera>("Main Camera").orthographicSize, 3);
 	}
 
 	[Fact]
