@@ -917,16 +917,16 @@ public class GameManager : MonoBehaviour {
 			if (Fast == 2) {
 				textButFast.Text = "Fast";
 				Fast = 1;
-				// timeWaitBus is counted in scaled time, so halving it would compensate for double
-				// speed. The values set here change how long the bus panel stays up.
+				// timeWaitBus is counted in scaled time; normal speed waits the starting 30 and fast
+				// mode 20. The values set here change how long the bus panel stays up.
 				Time.timeScale = 1;
-				timeWaitBus = 20;
+				timeWaitBus = 30;
 			}
 			else {
 				textButFast.Text = "Slow";
 				Fast = 2;
 				Time.timeScale = 2;
-				timeWaitBus = 30;
+				timeWaitBus = 20;
 			}
 		}
 		

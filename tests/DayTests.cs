@@ -75,8 +75,12 @@ public class DayTests {
 		});
 		Assert.True(shown && shopped);
 		Assert.False(Play.Get<UIPanel>("busPanel").isIn);
+		p.Do("tap butMenuFast", "tap butMenuFast");
+		float start = Time.time;
 		p.Do("tap butNextDay");
 		Assert.True(Play.Get<UIPanel>("busPanel").isIn);
+		Play.Until(() => !Play.Get<UIPanel>("busPanel").isIn);
+		Assert.InRange(Time.time - start, 29.99f, 30.03f);
 
 		p = Built(5050, "tap butNextDay", "frames 100", "tap addsBtn[3]", "tap adds[0]");
 		Assert.True(Play.Get<UIPanel>("busPanel").isIn);
