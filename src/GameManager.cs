@@ -285,8 +285,9 @@ public class GameManager : MonoBehaviour {
 					
 					black.Hide(false);
 					// Progress unlocks the next level only when the current level is the furthest
-					// one reached, so replaying an older level does not skip ahead.
-					if (GameLevel._currLevel == PlayerPrefs.GetInt("level", 0)) {
+					// one reached, so replaying an older level does not skip ahead, and only when
+					// there is a next level.
+					if (GameLevel._currLevel == PlayerPrefs.GetInt("level", 0) && GameLevel._currLevel < 15) {
 						PlayerPrefs.SetInt("level", PlayerPrefs.GetInt("level", 0)+1);
 					}
 					
