@@ -800,14 +800,12 @@ public class GameManager : MonoBehaviour {
 	
 	private void GenerateCustomers() {
 		
-		float i;
-		
-		i = 0.2f;
+		float spacing = 0.2f;
 		for (int j = 0; j < MainConstants.startCountCustomers + (days-1)*MainConstants.dCustomers; j++) {
 			float place = y2 + (y1-y2)/2 + UnityEngine.Random.Range(-(y1-y2)/4, (y1-y2)/4);
 			
 			customers[j] = (PackedSprite) spriteManager.CreateSprite(
-			manPrefab[UnityEngine.Random.Range(0, manPrefab.Length)], new Vector3(placeWalk[0,0] - j*i - 0.2f, place + offsetMenY, -7.6f), Quaternion.identity);
+			manPrefab[UnityEngine.Random.Range(0, manPrefab.Length)], new Vector3(placeWalk[0,0] - j*spacing - 0.2f, place + offsetMenY, -7.6f), Quaternion.identity);
 			
 			customersSmile[j] = (PackedSprite) spriteManager.CreateSprite(smile, new Vector3(customers[j].transform.position.x, customers[j].transform.position.y+0.17f, -7.6f), Quaternion.identity);
 			
@@ -821,7 +819,7 @@ public class GameManager : MonoBehaviour {
 		
 		for (int j = MainConstants.startCountCustomers + (days-1)*MainConstants.dCustomers; j < MainConstants.startCountCustomers + (days-1)*MainConstants.dCustomers + MainConstants.busStopCustomers; j++) {
 			customers[j] = (PackedSprite) spriteManager.CreateSprite(manPrefab[UnityEngine.Random.Range(0, manPrefab.Length)], 
-				new Vector3(placeAdds[0,0] - (j - MainConstants.startCountCustomers - (days-1)*MainConstants.dCustomers)*i, placeAdds[0,1] + offsetMenY, -7.6f), Quaternion.identity);
+				new Vector3(placeAdds[0,0] - (j - MainConstants.startCountCustomers - (days-1)*MainConstants.dCustomers)*spacing, placeAdds[0,1] + offsetMenY, -7.6f), Quaternion.identity);
 			
 			customersSmile[j] = (PackedSprite) spriteManager.CreateSprite(smile, new Vector3(customers[j].transform.position.x, customers[j].transform.position.y+0.17f, -7.6f), Quaternion.identity);
 			Data cD = customers[j].GetComponent<Data>();
@@ -838,8 +836,7 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	private void startPositionCustomers() {
-		float i;
-		i = 0.2f;
+		float spacing = 0.2f;
 		
 		for (int j = 0; j < MainConstants.startCountCustomers + (days-1)*MainConstants.dCustomers + MainConstants.busStopCustomers; j++) {
 			Data cD = customers[j].GetComponent<Data>();
@@ -851,7 +848,7 @@ public class GameManager : MonoBehaviour {
 			if (j >= MainConstants.startCountCustomers + (days-1)*MainConstants.dCustomers) {
 				cD.isY = true;
 				cD.y = placeAdds[0,1] + offsetMenY;
-				customers[j].transform.position = new Vector3(placeAdds[0,0] - (j - MainConstants.startCountCustomers - (days-1)*MainConstants.dCustomers)*i, 
+				customers[j].transform.position = new Vector3(placeAdds[0,0] - (j - MainConstants.startCountCustomers - (days-1)*MainConstants.dCustomers)*spacing, 
 						placeAdds[0,1] + offsetMenY, -7.6f);
 				
 				customers[j].Hide(true);
@@ -859,7 +856,7 @@ public class GameManager : MonoBehaviour {
 			}
 			else {
 				float place = y2 + (y1-y2)/2 + UnityEngine.Random.Range(-(y1-y2)/4, (y1-y2)/4);
-				customers[j].transform.position = new Vector3(placeWalk[0,0] - j*i - 0.2f, place + offsetMenY, -7.6f);
+				customers[j].transform.position = new Vector3(placeWalk[0,0] - j*spacing - 0.2f, place + offsetMenY, -7.6f);
 				customersPB[j].Hide(false);
 			}
 			customersSmile[j].RevertToStatic();
