@@ -77,7 +77,7 @@ public class GameManager : MonoBehaviour {
 	
 	private int days, curDay;
 	
-	private float y1, y2;
+	private float shopsY, addsY;
 	/// <summary>
 	/// Per-customer arrays are sized for every customer the level can ever need at once: street
 	/// walkers for the last day plus the bus-stop group. Example: start 5, dCustomers 2, days 4,
@@ -408,17 +408,17 @@ public class GameManager : MonoBehaviour {
 	/// edge.
 	/// </summary>
 	private void Places() {
-		y1 = shops[1].gameObject.transform.position.y - 0.35f;
-		y2 = adds[1].gameObject.transform.position.y;
+		shopsY = shops[1].gameObject.transform.position.y - 0.35f;
+		addsY = adds[1].gameObject.transform.position.y;
 		
 		for (int i = 0; i < 8; i++) {
 			placeShops[i,0] = shops[i].transform.position.x;
-			placeShops[i,1] = y1;
+			placeShops[i,1] = shopsY;
 			placeAdds[i,0] = adds[i].transform.position.x;
-			placeAdds[i,1] = y2;
+			placeAdds[i,1] = addsY;
 			
 			placeWalk[i,0] = shops[i].transform.position.x - (shops[2].transform.position.x - shops[1].transform.position.x)/2;
-			placeWalk[i,1] = y2 + (y1-y2)/2 - 0.05f;
+			placeWalk[i,1] = addsY + (shopsY-addsY)/2 - 0.05f;
 		}
 		
 			placeWalk[8,0] = shops[7].transform.position.x + (shops[2].transform.position.x - shops[1].transform.position.x)/2;
@@ -442,7 +442,7 @@ public class GameManager : MonoBehaviour {
 					// turn straight into shops.
 					if (i >= MainConstants.startCountCustomers + (curDay-1)*MainConstants.dCustomers) {
 						if (customers[i].transform.position.x > placeAdds[0,0] && cD.isY) {
-							float place = y2 + (y1-y2)/2 + UnityEngine.Random.Range(-(y1-y2)/4, (y1-y2)/4);
+							float place = addsY + (shopsY-addsY)/2 + UnityEngine.Random.Range(-(shopsY-addsY)/4, (shopsY-addsY)/4);
 							cD.y = place + offsetMenY;
 							cD.isY = false;
 							customers[i].Hide(false);
@@ -802,7 +802,7 @@ public class GameManager : MonoBehaviour {
 		
 		float spacing = 0.2f;
 		for (int j = 0; j < MainConstants.startCountCustomers + (days-1)*MainConstants.dCustomers; j++) {
-			float place = y2 + (y1-y2)/2 + UnityEngine.Random.Range(-(y1-y2)/4, (y1-y2)/4);
+			float place = addsY + (shopsY-addsY)/2 + UnityEngine.Random.Range(-(shopsY-addsY)/4, (shopsY-addsY)/4);
 			
 			customers[j] = (PackedSprite) spriteManager.CreateSprite(
 			manPrefab[UnityEngine.Random.Range(0, manPrefab.Length)], new Vector3(placeWalk[0,0] - j*spacing - 0.2f, place + offsetMenY, -7.6f), Quaternion.identity);
@@ -855,7 +855,7 @@ public class GameManager : MonoBehaviour {
 				customersPB[j].Hide(true);
 			}
 			else {
-				float place = y2 + (y1-y2)/2 + UnityEngine.Random.Range(-(y1-y2)/4, (y1-y2)/4);
+				float place = addsY + (shopsY-addsY)/2 + UnityEngine.Random.Range(-(shopsY-addsY)/4, (shopsY-addsY)/4);
 				customers[j].transform.position = new Vector3(placeWalk[0,0] - j*spacing - 0.2f, place + offsetMenY, -7.6f);
 				customersPB[j].Hide(false);
 			}
