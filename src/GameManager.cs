@@ -94,7 +94,7 @@ public class GameManager : MonoBehaviour {
 	int busCustomers;
 	float timeWaitBus = 30;
 	bool endLev = false, loseLev = false;
-	int timer1 = 0, timer2 = 0;
+	int winFrame = 0, loseFrame = 0;
 	
 	
 	void Awake() {
@@ -133,8 +133,8 @@ public class GameManager : MonoBehaviour {
 		
 		endLev = false;
 		loseLev = false;
-		timer1 = 0;
-		timer2 = 0;
+		winFrame = 0;
+		loseFrame = 0;
 		
 		endDay = 0;
 		
@@ -262,7 +262,7 @@ public class GameManager : MonoBehaviour {
 			
 		
 			// Winning is checked before the day logic, and endLev makes the sound, the saved
-			// progress and the timer run once. The scene reloads 100 frames later.
+			// progress and winFrame happen once. The scene reloads 100 frames later.
 			if (goal >= maxGoal) {
 
 				if (!endLev) {
@@ -292,15 +292,15 @@ public class GameManager : MonoBehaviour {
 					}
 					
 					endLev = true;
-					timer1 = Time.frameCount;
+					winFrame = Time.frameCount;
 				}
 			
-				if (endLev && Time.frameCount - timer1 >= 100) {
+				if (endLev && Time.frameCount - winFrame >= 100) {
 					Application.LoadLevel(0);
 				}
 			}
 			
-			if (loseLev && Time.frameCount - timer2 >= 100) {
+			if (loseLev && Time.frameCount - loseFrame >= 100) {
 				Application.LoadLevel(0);
 			}
 		
@@ -355,7 +355,7 @@ public class GameManager : MonoBehaviour {
 						black.Hide(false);
 						
 						loseLev = true;
-						timer2 = Time.frameCount;
+						loseFrame = Time.frameCount;
 					}
 				}
 			}
