@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour {
 	private float minYPos = 0.57f, distYPos = 0.63f;
 
 	private bool isPause = false;
-	private int Fast = 1;
+	private int speed = 1;
 
 	private bool isGoing = false, isBus = false, isOnlyBus = false, isAllEmpty = true;
 	public PackedSprite backGames;
@@ -125,7 +125,7 @@ public class GameManager : MonoBehaviour {
 		busCustomers = 0;
 		
 		isPause = false;
-		Fast = 1;
+		speed = 1;
 		isGoing = false;
 		isBus = false;
 		isOnlyBus = false;
@@ -912,9 +912,9 @@ public class GameManager : MonoBehaviour {
 		if (ptr.evt == POINTER_INFO.INPUT_EVENT.TAP) {
 			AudioSource audio = (AudioSource) ptr.targetObj.gameObject.GetComponent("AudioSource");
 			audio.Play();
-			if (Fast == 2) {
+			if (speed == 2) {
 				textButFast.Text = "Fast";
-				Fast = 1;
+				speed = 1;
 				// timeWaitBus is counted in scaled time; normal speed waits the starting 30 and fast
 				// mode 20. The values set here change how long the bus panel stays up.
 				Time.timeScale = 1;
@@ -922,7 +922,7 @@ public class GameManager : MonoBehaviour {
 			}
 			else {
 				textButFast.Text = "Slow";
-				Fast = 2;
+				speed = 2;
 				Time.timeScale = 2;
 				timeWaitBus = 20;
 			}
@@ -960,7 +960,7 @@ public class GameManager : MonoBehaviour {
 				textButPause.Text = "Pause";
 				// Resuming restores the current speed factor rather than 1, so fast mode survives
 				// a pause.
-				Time.timeScale = Fast;
+				Time.timeScale = speed;
 			}
 			else {
 				textButPause.Text = "Play";
