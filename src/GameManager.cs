@@ -791,8 +791,8 @@ public class GameManager : MonoBehaviour {
 		return false;
 	}
 	
-	private bool findAddPlacePoint(float x, float y, float xx, float yy) {
-		if (x > (xx-0.02f) && x < (xx+0.02f) && y > (yy-0.02f) && y < (yy+0.02f)) {
+	private bool findAddPlacePoint(float x, float y, float placeX, float placeY) {
+		if (x > (placeX-0.02f) && x < (placeX+0.02f) && y > (placeY-0.02f) && y < (placeY+0.02f)) {
 			return true;
 		}
 		return false;
