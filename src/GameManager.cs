@@ -160,8 +160,7 @@ public class GameManager : MonoBehaviour {
 		
 		// Each result sound is played and stopped at once at level start, so the later Play on win
 		// or loss has its clip ready.
-		AudioSource audio;
-		audio = (AudioSource) levelComplete.gameObject.GetComponent("AudioSource");
+		AudioSource audio = (AudioSource) levelComplete.gameObject.GetComponent("AudioSource");
 		audio.Play();
 		audio.Stop();
 		
@@ -266,20 +265,17 @@ public class GameManager : MonoBehaviour {
 			if (goal >= maxGoal) {
 
 				if (!endLev) {
-					AudioSource backAudio;
-					backAudio = (AudioSource) backGames.gameObject.GetComponent("AudioSource");
+					AudioSource backAudio = (AudioSource) backGames.gameObject.GetComponent("AudioSource");
 					backAudio.Stop();
 					
 					if (GameLevel._currLevel < 15) {
 						levelComplete.Hide(false);
-						AudioSource audio;
-						audio = (AudioSource) levelComplete.gameObject.GetComponent("AudioSource");
+						AudioSource audio = (AudioSource) levelComplete.gameObject.GetComponent("AudioSource");
 						audio.Play();
 					}
 					else {
 						gameOver.Hide(false);
-						AudioSource audio;
-						audio = (AudioSource) gameOver.gameObject.GetComponent("AudioSource");
+						AudioSource audio = (AudioSource) gameOver.gameObject.GetComponent("AudioSource");
 						audio.Play();
 					}
 					
@@ -345,12 +341,10 @@ public class GameManager : MonoBehaviour {
 				// ends.
 				if (curDay == days) {
 					if (!loseLev) {
-						AudioSource backAudio;
-						backAudio = (AudioSource) backGames.gameObject.GetComponent("AudioSource");
+						AudioSource backAudio = (AudioSource) backGames.gameObject.GetComponent("AudioSource");
 						backAudio.Stop();
 						loseLevel.Hide(false);
-						AudioSource audio;
-						audio = (AudioSource) loseLevel.gameObject.GetComponent("AudioSource");
+						AudioSource audio = (AudioSource) loseLevel.gameObject.GetComponent("AudioSource");
 						audio.Play();
 						black.Hide(false);
 						
