@@ -319,7 +319,7 @@ public class GameManager : MonoBehaviour {
 				if (isAllEmpty) {
 					bonusPanelManager.BringIn(bonusPanel);
 					goal += 1000;
-					progressBar.Value = (float)goal/(float)maxGoal;
+					progressBar.Value = (float)goal/maxGoal;
 					goalPercentText.Text = (int)(progressBar.Value*100) + "%";
 					
 					cash += 1000;
@@ -550,7 +550,7 @@ public class GameManager : MonoBehaviour {
 					cash += MainConstants.shops[shopsBuilds[cD.pos, 0], 2, shopsBuilds[cD.pos, 1]-1];
 					cashText.Text = cash + "$";
 					
-					progressBar.Value = (float)goal/(float)maxGoal;
+					progressBar.Value = (float)goal/maxGoal;
 					
 					goalPercentText.Text = (int)(progressBar.Value*100) + "%";
 					
@@ -558,7 +558,7 @@ public class GameManager : MonoBehaviour {
 					// progress bar or the "Good" check below.
 					cD.curMoney = Mathf.Max(0, cD.curMoney - MainConstants.shops[shopsBuilds[cD.pos, 0], 2, shopsBuilds[cD.pos, 1]-1]);
 					
-					customersPB[i].Value = (float)cD.curMoney/(float)cD.startMoney;
+					customersPB[i].Value = (float)cD.curMoney/cD.startMoney;
 					
 					customers[i].Hide(false);
 					
@@ -716,13 +716,13 @@ public class GameManager : MonoBehaviour {
 					cash += MainConstants.adds[addsBuilds[cD.pos]-1, 2];
 					cashText.Text = cash + "$";
 					
-					progressBar.Value = (float)goal/(float)maxGoal;
+					progressBar.Value = (float)goal/maxGoal;
 					
 					goalPercentText.Text = (int)(progressBar.Value*100) + "%";
 					
 					cD.curMoney = Mathf.Max(0, cD.curMoney - MainConstants.adds[addsBuilds[cD.pos]-1, 2]);
 					
-					customersPB[i].Value = (float)cD.curMoney/(float)cD.startMoney;
+					customersPB[i].Value = (float)cD.curMoney/cD.startMoney;
 					
 					customers[i].PlayAnim("Move");
 					
@@ -1067,7 +1067,7 @@ public class GameManager : MonoBehaviour {
 			}
 			else {
 				smallProgressBar[i].transform.position = new Vector3(smallProgressBar[i].transform.position.x, placePB[shopsBuilds[i, 1]-1], smallProgressBar[i].transform.position.z);
-				smallProgressBar[i].Value = (float)filledShops[i]/(float)(MainConstants.shops[shopsBuilds[i, 0], 1, shopsBuilds[i, 1]-1]);
+				smallProgressBar[i].Value = (float)filledShops[i]/MainConstants.shops[shopsBuilds[i, 0], 1, shopsBuilds[i, 1]-1];
 				textProgressBar[i].Text = filledShops[i] + "/" + MainConstants.shops[shopsBuilds[i, 0], 1, shopsBuilds[i, 1]-1];
 				textProgressBar[i].transform.position = new Vector3(textProgressBar[i].transform.position.x, placePB[shopsBuilds[i, 1]-1] + 0.01f, textProgressBar[i].transform.position.z);
 				
