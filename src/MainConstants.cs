@@ -35,17 +35,17 @@ public class MainConstants : MonoBehaviour {
 	public static readonly int dCashAtCustomer = 30;
 	public static readonly int busStopCustomers = 10;
 
-	//0 - <TvAd>s
-	//1 - <BusStopAd>
-	//2 - <MetroAd>
-	//3 - <Tv24th>
+	//0 - Bench
+	//1 - Newspapers
+	//2 - MusicBox
+	//3 - BusStop
 
-	public static readonly int[,] adds = {{150, 3, 0}, //TvAd     (cost, customers, cars)
-						      {1000, 5, 5}, //BusStopAd
-						      {800, 5, 4},  //MetroAd
-						      {5000, 10, 0}};//Tv24th
+	public static readonly int[,] adds = {{150, 3, 0}, //Bench     (cost, customers, cars)
+						      {1000, 5, 5}, //Newspapers
+						      {800, 5, 4},  //MusicBox
+						      {5000, 10, 0}};//BusStop
 	/// <summary>
-	/// Run time per advert, indexed like the rows of adds.
+	/// Run time per attraction, indexed like the rows of adds.
 	/// </summary>
 	public static readonly int[] addsTime = { 4, 7, 6, 1 };
 
