@@ -448,7 +448,7 @@ public class GameManager : MonoBehaviour {
 					}
 
 					// Movement always targets the next walk point's x while keeping the customer's
-					// own lane y, so the cast from pos -1 indexes placeWalk[0]. pos must stay
+					// own lane y, so pos -1 reads placeWalk[0] through pos+1. pos must stay
 					// below 9 here or pos+1 runs past the ten walk points.
 					Vector3 vector = new Vector3(placeWalk[cD.pos+1,0]-customers[i].transform.position.x, cD.y-customers[i].transform.position.y - offsetMenY, 0);
 					vector.Normalize();
@@ -599,9 +599,8 @@ public class GameManager : MonoBehaviour {
 					
 					if(findAddControlPoint(customers[i].transform.position.x, customers[i].transform.position.y - offsetMenY, cD.pos)) {
 						cD.isAdds = true;
-						// addsBuilds holds the attraction type plus one (0 means none after -1 is
-						// reserved for empty), so the tables are read with -1. Bench is 1,
-						// newspapers 2, music 3.
+						// addsBuilds holds the attraction type plus one, or -1 for empty, so the
+						// tables are read with -1. Bench is 1, newspapers 2, music 3.
 						if (filledAdds[cD.pos] < MainConstants.adds[addsBuilds[cD.pos]-1, 1]) {
 							cD.state = "InAdd";
 							break;
